@@ -43,7 +43,14 @@ namespace SdkHojaElectronica
             sqlNombreEmpleado = new SentenciaPreparada(
                 "SELECT codigoempleado, nombrelargo FROM nom10001 WHERE codigoempleado IN (@codigoempleado)");
             sqlNombreEmpleado.setIndices(new string[] { "codigoempleado" });
+            initSumas();
+            initSalarios();
+            initEscrituras();
         }
+
+        partial void initSumas();
+        partial void initSalarios();
+        partial void initEscrituras();
 
         private static string escapaSql(string aValor)
         {
