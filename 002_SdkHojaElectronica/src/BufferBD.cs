@@ -23,9 +23,9 @@ namespace SdkHojaElectronica
 			
 			LIMITE_LLAMADAS = 2000;
 			try {
-				Microsoft.Win32.RegistryKey clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\QuataNia, SA CV\\CONTPAQ I NÓMINAS"); 
+				Microsoft.Win32.RegistryKey clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS"); 
 				if (clave == null) { 
-					clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\WOW6432Node\\QuataNia, SA CV\\CONTPAQ I NÓMINAS"); 
+					clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\WOW6432Node\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS"); 
 				} 
 
 				property = new System.IO.StreamReader(clave.GetValue("DirectorioDatosSQL") + "\\BriteVexNOMINAS.properties");
