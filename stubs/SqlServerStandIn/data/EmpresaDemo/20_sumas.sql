@@ -4,15 +4,15 @@
 -- fortnightly period 4 of employee 3.
 
 -- Movements: history (nom10007) and current (nom10008).
-CREATE TABLE nom10007 (idempleado INTEGER, idperiodo INTEGER, idconcepto INTEGER, valor DECIMAL(18,2), importetotal DECIMAL(18,2));
-INSERT INTO nom10007 VALUES (1, 1, 1, 7.00, 2100.00);
-INSERT INTO nom10007 VALUES (1, 1, 2, 3.00, 150.00);
-INSERT INTO nom10007 VALUES (2, 1, 1, 7.00, 3150.00);
-CREATE TABLE nom10008 (idempleado INTEGER, idperiodo INTEGER, idconcepto INTEGER, valor DECIMAL(18,2), importetotal DECIMAL(18,2));
-INSERT INTO nom10008 VALUES (1, 2, 1, 7.00, 2100.00);
-INSERT INTO nom10008 VALUES (1, 2, 2, 2.00, 100.00);
-INSERT INTO nom10008 VALUES (2, 2, 1, 7.00, 3150.00);
-INSERT INTO nom10008 VALUES (3, 4, 1, 15.00, 3750.00);
+CREATE TABLE nom10007 (idempleado INTEGER, idperiodo INTEGER, idconcepto INTEGER, valor DECIMAL(18,2), importetotal DECIMAL(18,2), fechamodificacion DATETIME);
+INSERT INTO nom10007 VALUES (1, 1, 1, 7.00, 2100.00, NULL);
+INSERT INTO nom10007 VALUES (1, 1, 2, 3.00, 150.00, NULL);
+INSERT INTO nom10007 VALUES (2, 1, 1, 7.00, 3150.00, NULL);
+CREATE TABLE nom10008 (idempleado INTEGER, idperiodo INTEGER, idconcepto INTEGER, valor DECIMAL(18,2), importetotal DECIMAL(18,2), fechamodificacion DATETIME);
+INSERT INTO nom10008 VALUES (1, 2, 1, 7.00, 2100.00, NULL);
+INSERT INTO nom10008 VALUES (1, 2, 2, 2.00, 100.00, NULL);
+INSERT INTO nom10008 VALUES (2, 2, 1, 7.00, 3150.00, NULL);
+INSERT INTO nom10008 VALUES (3, 4, 1, 15.00, 3750.00, NULL);
 
 -- Accumulator types, and accumulated amounts by period: history (nom10012) and current (nom10013).
 CREATE TABLE nom10011 (idtipoacumulado INTEGER PRIMARY KEY, nombreacumulado VARCHAR(60));

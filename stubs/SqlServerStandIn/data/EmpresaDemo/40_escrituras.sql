@@ -1,10 +1,6 @@
 -- Movements, incidences, vacation cards and calculated flags written by TSdkHojaElectronica
 -- (company database EmpresaDemo). Made-up data.
 
--- Date of the last change of a movement (agregaPDO, updateNomDates).
-ALTER TABLE nom10007 ADD COLUMN fechamodificacion DATETIME;
-ALTER TABLE nom10008 ADD COLUMN fechamodificacion DATETIME;
-
 -- Incidences: when they were written and the vacation card they belong to.
 ALTER TABLE nom10009 ADD COLUMN timestamp VARCHAR(30);
 ALTER TABLE nom10009 ADD COLUMN idtarjetavacaciones INTEGER;
