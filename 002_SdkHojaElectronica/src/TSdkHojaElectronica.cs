@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Collections;
 
@@ -24,6 +26,17 @@ namespace SdkHojaElectronica
 
         //Sentencias pre compiladas.
         public SentenciaPreparada sqlNombreEmpleado;
+        public SentenciaPreparada sqlDatoEmpleado;
+        public SentenciaPreparada sqlFechaEmpleado;
+        public SentenciaPreparada sqlDatoEmpleadoPeriodo;
+        public SentenciaPreparada sqlFechaEmpleadoPeriodo;
+        public SentenciaPreparada sqlFechaEmpPeriodo;
+        public SentenciaPreparada sqlDatoPeriodo;
+        public SentenciaPreparada sqlPeriodoActual;
+        public SentenciaPreparada sqlFechaPeriodo;
+        public SentenciaPreparada sqlDatoEmpresa;
+        public SentenciaPreparada sqlNombreConc;
+        public SentenciaPreparada sqlFotoEmpleado;
 
         //Constructores
         public TSdkHojaElectronica()
@@ -43,6 +56,64 @@ namespace SdkHojaElectronica
             sqlNombreEmpleado = new SentenciaPreparada(
                 "SELECT codigoempleado, nombrelargo FROM nom10001 WHERE codigoempleado IN (@codigoempleado)");
             sqlNombreEmpleado.setIndices(new string[] { "codigoempleado" });
+
+            sqlDatoEmpleado = new SentenciaPreparada(
+                "SELECT codigoempleado, @campo AS valor FROM nom10001 WHERE codigoempleado IN (@codigoempleado)");
+            sqlDatoEmpleado.setIndices(new string[] { "codigoempleado" });
+
+            sqlFechaEmpleado = new SentenciaPreparada(
+                "SELECT codigoempleado, CONVERT(varchar(10), @campo, 103) AS valor FROM nom10001 WHERE codigoempleado IN (@codigoempleado)");
+            sqlFechaEmpleado.setIndices(new string[] { "codigoempleado" });
+
+            sqlDatoEmpleadoPeriodo = new SentenciaPreparada(
+                "SELECT e.codigoempleado AS codigoempleado, p.idtipoperiodo AS idtipoperiodo, p.ejercicio AS ejercicio," +
+                " p.numeroperiodo AS numeroperiodo, ep.@campo AS valor" +
+                " FROM nom10034 ep JOIN nom10001 e ON e.idempleado = ep.idempleado JOIN nom10002 p ON p.idperiodo = ep.cidperiodo" +
+                " WHERE e.codigoempleado IN (@codigoempleado) AND p.idtipoperiodo IN (@idtipoperiodo)" +
+                " AND p.ejercicio IN (@ejercicio) AND p.numeroperiodo IN (@numeroperiodo)");
+            sqlDatoEmpleadoPeriodo.setIndices(new string[] { "codigoempleado", "idtipoperiodo", "ejercicio", "numeroperiodo" });
+
+            sqlFechaEmpleadoPeriodo = new SentenciaPreparada(
+                "SELECT idempleado, cidperiodo, CONVERT(varchar(10), @campo, 103) AS valor FROM nom10034" +
+                " WHERE idempleado IN (@idempleado) AND cidperiodo IN (@cidperiodo)");
+            sqlFechaEmpleadoPeriodo.setIndices(new string[] { "idempleado", "cidperiodo" });
+
+            sqlFechaEmpPeriodo = new SentenciaPreparada(
+                "SELECT ep.idempleado AS idempleado, p.idtipoperiodo AS idtipoperiodo, CONVERT(varchar(10), MAX(p.fechafin), 103) AS valor" +
+                " FROM nom10034 ep JOIN nom10002 p ON p.idperiodo = ep.cidperiodo" +
+                " WHERE ep.idempleado IN (@idempleado) AND p.idtipoperiodo IN (@idtipoperiodo) GROUP BY ep.idempleado, p.idtipoperiodo");
+            sqlFechaEmpPeriodo.setIndices(new string[] { "idempleado", "idtipoperiodo" });
+
+            sqlDatoPeriodo = new SentenciaPreparada(
+                "SELECT idtipoperiodo, ejercicio, numeroperiodo, @campo AS valor FROM nom10002" +
+                " WHERE idtipoperiodo IN (@idtipoperiodo) AND ejercicio IN (@ejercicio) AND numeroperiodo IN (@numeroperiodo)");
+            sqlDatoPeriodo.setIndices(new string[] { "idtipoperiodo", "ejercicio", "numeroperiodo" });
+
+            sqlPeriodoActual = new SentenciaPreparada(
+                "SELECT tp.idtipoperiodo AS idtipoperiodo, p.@campo AS valor FROM nom10023 tp" +
+                " JOIN nom10002 p ON p.idtipoperiodo = tp.idtipoperiodo AND p.ejercicio = tp.ejercicio AND p.numeroperiodo = tp.periodotrabajo" +
+                " WHERE tp.idtipoperiodo IN (@idtipoperiodo)");
+            sqlPeriodoActual.setIndices(new string[] { "idtipoperiodo" });
+
+            sqlFechaPeriodo = new SentenciaPreparada(
+                "SELECT idtipoperiodo, ejercicio, numeroperiodo, CONVERT(varchar(10), @campo, 103) AS valor FROM nom10002" +
+                " WHERE idtipoperiodo IN (@idtipoperiodo) AND ejercicio IN (@ejercicio) AND numeroperiodo IN (@numeroperiodo)");
+            sqlFechaPeriodo.setIndices(new string[] { "idtipoperiodo", "ejercicio", "numeroperiodo" });
+
+            sqlDatoEmpresa = new SentenciaPreparada(
+                "SELECT rutaempresa, @campo AS valor FROM nomGenerales..nom10000 WHERE rutaempresa IN (@rutaempresa)");
+            sqlDatoEmpresa.setIndices(new string[] { "rutaempresa" });
+
+            sqlNombreConc = new SentenciaPreparada(
+                "SELECT numeroconcepto, tipoconcepto, descripcion FROM nom10004" +
+                " WHERE numeroconcepto IN (@numeroconcepto) AND tipoconcepto IN (@tipoconcepto)");
+            sqlNombreConc.setIndices(new string[] { "numeroconcepto", "tipoconcepto" });
+
+            // ResultSetImpl.getBytes reads the photo from column index 1 and its size from "tamano".
+            sqlFotoEmpleado = new SentenciaPreparada(
+                "SELECT e.codigoempleado AS codigoempleado, f.foto AS foto, f.tamano AS tamano" +
+                " FROM nom10077 f JOIN nom10001 e ON e.idempleado = f.idempleado WHERE e.codigoempleado IN (@codigoempleado)");
+            sqlFotoEmpleado.setIndices(new string[] { "codigoempleado" });
             initSumas();
             initSalarios();
             initEscrituras();
@@ -162,6 +233,12 @@ namespace SdkHojaElectronica
                 buffer.llenar();
                 buffer.setAnalisis(false);
             }
+            // Entering analysis again starts a fresh buffer for the session already set.
+            if (aModoEjecucion == modo.MODO_ANALISIS && modoEjecucion != modo.MODO_ANALISIS && gBuffers.ContainsKey(sesionActual))
+            {
+                gBuffers[sesionActual] = new BufferBD(sesionActual);
+                ((BufferBD)gBuffers[sesionActual]).setAnalisis(true);
+            }
             modoEjecucion = aModoEjecucion;
         }
 
@@ -177,6 +254,173 @@ namespace SdkHojaElectronica
             Parametros p = new Parametros();
             p.setParametro("codigoempleado", literal(aCodigoEmpleado));
             return leeCadena(sqlNombreEmpleado, p, "nombrelargo");
+        }
+
+        /// <summary>The employee's status (estadoempleado).</summary>
+        public string ESTADOEMPL(string codigoempleado)
+        {
+            return DATOEMPLEADO(codigoempleado, "estadoempleado");
+        }
+
+        /// <summary>The employee's IMSS contribution base (basecotizacionimss).</summary>
+        public string BASECOTIZACION(string codigoempleado)
+        {
+            return DATOEMPLEADO(codigoempleado, "basecotizacionimss");
+        }
+
+        /// <summary>The employee's date column aCampo (fechaalta, fechabaja, fechareingreso) as dd/MM/yyyy.</summary>
+        public string FECHAALTABAJAREING(string codigoempleado, string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("codigoempleado", literal(codigoempleado));
+            return leeCadena(sqlFechaEmpleado, p, "valor");
+        }
+
+        /// <summary>The column aCampo of the employee (nom10001).</summary>
+        public string DATOEMPLEADO(string codigoempleado, string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("codigoempleado", literal(codigoempleado));
+            return leeCadena(sqlDatoEmpleado, p, "valor");
+        }
+
+        /// <summary>The column aCampo of the employee (nom10001).</summary>
+        public string DatoEmpleado2(string aCampo, string aCodigoEmpleado)
+        {
+            return DATOEMPLEADO(aCodigoEmpleado, aCampo);
+        }
+
+        /// <summary>The column aCampo of the employee's row (nom10034) for the period of type aTipoPeriodo (its id), year and number.</summary>
+        public string DATOEMPLEADOPERIODO(string aCodigoEmpleado, string aTipoPeriodo, short aEjercicio, short aNumPeriodo, string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("codigoempleado", literal(aCodigoEmpleado));
+            p.setParametro("idtipoperiodo", literal(aTipoPeriodo));
+            p.setParametro("ejercicio", aEjercicio);
+            p.setParametro("numeroperiodo", aNumPeriodo);
+            return leeCadena(sqlDatoEmpleadoPeriodo, p, "valor");
+        }
+
+        /// <summary>The date column aFecha of the employee's row (nom10034) for period cIdPeriodo, as dd/MM/yyyy.</summary>
+        public string DatoEmpleadoPeriodo2(string aIdEmpleado, string cIdPeriodo, string aFecha)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aFecha));
+            p.setParametro("idempleado", literal(aIdEmpleado));
+            p.setParametro("cidperiodo", literal(cIdPeriodo));
+            return leeCadena(sqlFechaEmpleadoPeriodo, p, "valor");
+        }
+
+        /// <summary>End date of the last period of type aIdtipoperiodo in which the employee has a row (nom10034), as a spreadsheet date.</summary>
+        public double FechaEmpPeriodo(string aIdEmpleado, string aIdtipoperiodo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("idempleado", literal(aIdEmpleado));
+            p.setParametro("idtipoperiodo", literal(aIdtipoperiodo));
+            return fechaSerial(leeCadena(sqlFechaEmpPeriodo, p, "valor"));
+        }
+
+        /// <summary>The column aNumCampo of the period of type aPeriodo (its id), year and number.</summary>
+        public string DATOPERIODO(string aPeriodo, short aEjercicio, short aNumPeriodo, string aNumCampo)
+        {
+            return datoPeriodo(aPeriodo, aEjercicio, aNumPeriodo, aNumCampo);
+        }
+
+        /// <summary>The id (idperiodo) of the period of type aTipoPeriodo (its id), year and number.</summary>
+        public string buscaPeriodo(string aTipoPeriodo, string aEjercicio, string aNumeroPeriodo)
+        {
+            return datoPeriodo(aTipoPeriodo, literal(aEjercicio), literal(aNumeroPeriodo), "idperiodo");
+        }
+
+        private string datoPeriodo(string aTipoPeriodo, object aEjercicio, object aNumeroPeriodo, string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("idtipoperiodo", literal(aTipoPeriodo));
+            p.setParametro("ejercicio", aEjercicio);
+            p.setParametro("numeroperiodo", aNumeroPeriodo);
+            return leeCadena(sqlDatoPeriodo, p, "valor");
+        }
+
+        /// <summary>The column aCampo of the current period (periodotrabajo of ejercicio) of period type aTipoPeriodo.</summary>
+        public string buscaPeriodoActual(string aCampo, int aTipoPeriodo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("idtipoperiodo", aTipoPeriodo);
+            return leeCadena(sqlPeriodoActual, p, "valor");
+        }
+
+        /// <summary>The period's date column aCampo (fechainicio, fechafin) as a spreadsheet date.</summary>
+        public double FechaPeriodo(string aCampo, string aEjercicio, string aNumeroperiodo, string aIdtipoperiodo)
+        {
+            return fechaSerial(BuscaFechaPeriodo(aEjercicio, aNumeroperiodo, aIdtipoperiodo, aCampo));
+        }
+
+        /// <summary>The period's date column aCampo (fechainicio, fechafin) as dd/MM/yyyy.</summary>
+        public string BuscaFechaPeriodo(string aEjercicio, string aNumeroPeriodo, string aIdTipoPeriodo, string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("idtipoperiodo", literal(aIdTipoPeriodo));
+            p.setParametro("ejercicio", literal(aEjercicio));
+            p.setParametro("numeroperiodo", literal(aNumeroPeriodo));
+            return leeCadena(sqlFechaPeriodo, p, "valor");
+        }
+
+        /// <summary>
+        /// A dd/MM/yyyy date as the serial number a spreadsheet keeps for it, or 0 when there is none.
+        /// </summary>
+        private static double fechaSerial(string aFecha)
+        {
+            DateTime fecha;
+            return DateTime.TryParseExact(aFecha, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out fecha) ? fecha.ToOADate() : 0;
+        }
+
+        /// <summary>The column aCampo of the session's company (nomGenerales nom10000, by rutaempresa).</summary>
+        public string DatoEmpresa(string aCampo)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("campo", new Cadena(aCampo));
+            p.setParametro("rutaempresa", literal(sesionActual.bdd));
+            return leeCadena(sqlDatoEmpresa, p, "valor");
+        }
+
+        /// <summary>The name (descripcion) of the concept by number and type.</summary>
+        public string NombreConc(int aNumeroConcepto, string aTipoConcepto)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("numeroconcepto", aNumeroConcepto);
+            p.setParametro("tipoconcepto", literal(aTipoConcepto));
+            return leeCadena(sqlNombreConc, p, "descripcion");
+        }
+
+        /// <summary>Writes the employee's photo to a file in temp_path and answers its path; "" when there is none.</summary>
+        public string Foto_Empleado(string aCodigoEmpleado, string temp_path)
+        {
+            Parametros p = new Parametros();
+            p.setParametro("codigoempleado", literal(aCodigoEmpleado));
+            string ruta = "";
+            try
+            {
+                ResultSet r = ejecutaQueryBuffer(sqlFotoEmpleado, p);
+                byte[] foto = (r != null && r.next()) ? r.getBytes("foto") : null;
+                if (r != null)
+                    r.close();
+                if (foto != null)
+                {
+                    ruta = Path.Combine(temp_path, aCodigoEmpleado + ".jpg");
+                    File.WriteAllBytes(ruta, foto);
+                }
+            }
+            catch (Exception)
+            {
+                ruta = "";
+            }
+            return ruta;
         }
     }
 }
