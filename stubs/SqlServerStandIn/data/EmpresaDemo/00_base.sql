@@ -38,12 +38,12 @@ INSERT INTO nom10001 VALUES (3, '003', 'Pedro', 'Sanchez', 'Diaz', 'Sanchez Diaz
 
 -- Employees by period.
 CREATE TABLE nom10034 (idempleado INTEGER, cidperiodo INTEGER, estadoempleado VARCHAR(1), iddepartamento INTEGER, sueldodiario DECIMAL(18,2), sueldovariable DECIMAL(18,2), sueldointegrado DECIMAL(18,2), csueldomixto DECIMAL(18,2),
-  fechasueldovariable DATETIME, fechasueldointegrado DATETIME, cfechasueldomixto DATETIME, PRIMARY KEY (idempleado, cidperiodo));
-INSERT INTO nom10034 VALUES (1, 1, 'A', 1, 300.00, 0.00, 315.50, 0.00, '2020-03-01 00:00:00', '2025-01-01 00:00:00', '2020-03-01 00:00:00');
-INSERT INTO nom10034 VALUES (1, 2, 'A', 1, 300.00, 0.00, 315.50, 0.00, '2020-03-01 00:00:00', '2025-01-01 00:00:00', '2020-03-01 00:00:00');
-INSERT INTO nom10034 VALUES (2, 1, 'R', 2, 450.00, 50.00, 470.25, 520.25, '2025-02-01 00:00:00', '2025-02-01 00:00:00', '2025-02-01 00:00:00');
-INSERT INTO nom10034 VALUES (2, 2, 'R', 2, 450.00, 50.00, 470.25, 520.25, '2025-02-01 00:00:00', '2025-02-01 00:00:00', '2025-02-01 00:00:00');
-INSERT INTO nom10034 VALUES (3, 4, 'B', 2, 250.00, 0.00, 262.00, 0.00, '2018-01-10 00:00:00', '2024-01-01 00:00:00', '2018-01-10 00:00:00');
+  fechasueldovariable DATETIME, fechasueldointegrado DATETIME, cfechasueldomixto DATETIME, calculado BIT, PRIMARY KEY (idempleado, cidperiodo));
+INSERT INTO nom10034 VALUES (1, 1, 'A', 1, 300.00, 0.00, 315.50, 0.00, '2020-03-01 00:00:00', '2025-01-01 00:00:00', '2020-03-01 00:00:00', 1);
+INSERT INTO nom10034 VALUES (1, 2, 'A', 1, 300.00, 0.00, 315.50, 0.00, '2020-03-01 00:00:00', '2025-01-01 00:00:00', '2020-03-01 00:00:00', 1);
+INSERT INTO nom10034 VALUES (2, 1, 'R', 2, 450.00, 50.00, 470.25, 520.25, '2025-02-01 00:00:00', '2025-02-01 00:00:00', '2025-02-01 00:00:00', 1);
+INSERT INTO nom10034 VALUES (2, 2, 'R', 2, 450.00, 50.00, 470.25, 520.25, '2025-02-01 00:00:00', '2025-02-01 00:00:00', '2025-02-01 00:00:00', 1);
+INSERT INTO nom10034 VALUES (3, 4, 'B', 2, 250.00, 0.00, 262.00, 0.00, '2018-01-10 00:00:00', '2024-01-01 00:00:00', '2018-01-10 00:00:00', 1);
 
 -- Concepts: perceptions (P), deductions (D), obligations (O).
 CREATE TABLE nom10004 (idconcepto INTEGER PRIMARY KEY, numeroconcepto INTEGER, tipoconcepto VARCHAR(1), descripcion VARCHAR(100));
@@ -58,12 +58,12 @@ INSERT INTO nom10022 VALUES (2, 'FINJ', 'D', 'F');
 INSERT INTO nom10022 VALUES (3, 'VAC', 'D', '');
 
 -- Incidences: history (nom10009) and current (nom10010).
-CREATE TABLE nom10009 (idempleado INTEGER, idperiodo INTEGER, idtipoincidencia INTEGER, fecha DATETIME, valor DECIMAL(18,2), PRIMARY KEY (idempleado, idtipoincidencia, fecha));
-INSERT INTO nom10009 VALUES (1, 1, 1, '2026-01-05 00:00:00', 1.00);
-INSERT INTO nom10009 VALUES (1, 1, 2, '2026-01-06 00:00:00', 1.00);
-CREATE TABLE nom10010 (idempleado INTEGER, idperiodo INTEGER, idtipoincidencia INTEGER, fecha DATETIME, valor DECIMAL(18,2), PRIMARY KEY (idempleado, idtipoincidencia, fecha));
-INSERT INTO nom10010 VALUES (2, 2, 1, '2026-01-09 00:00:00', 1.00);
-INSERT INTO nom10010 VALUES (2, 2, 1, '2026-01-10 00:00:00', 1.00);
+CREATE TABLE nom10009 (idempleado INTEGER, idperiodo INTEGER, idtipoincidencia INTEGER, fecha DATETIME, valor DECIMAL(18,2), timestamp VARCHAR(30), idtarjetavacaciones INTEGER, PRIMARY KEY (idempleado, idtipoincidencia, fecha));
+INSERT INTO nom10009 VALUES (1, 1, 1, '2026-01-05 00:00:00', 1.00, NULL, NULL);
+INSERT INTO nom10009 VALUES (1, 1, 2, '2026-01-06 00:00:00', 1.00, NULL, NULL);
+CREATE TABLE nom10010 (idempleado INTEGER, idperiodo INTEGER, idtipoincidencia INTEGER, fecha DATETIME, valor DECIMAL(18,2), timestamp VARCHAR(30), idtarjetavacaciones INTEGER, PRIMARY KEY (idempleado, idtipoincidencia, fecha));
+INSERT INTO nom10010 VALUES (2, 2, 1, '2026-01-09 00:00:00', 1.00, NULL, NULL);
+INSERT INTO nom10010 VALUES (2, 2, 1, '2026-01-10 00:00:00', 1.00, NULL, NULL);
 
 -- Salary history: the INSERT of modificaSalInt gives its six values in this order.
 CREATE TABLE nom10019 (idempleado INTEGER, fecha DATETIME, tiposueldo VARCHAR(1), sueldo DECIMAL(18,2), cidperiodo INTEGER, idtipoperiodo INTEGER, PRIMARY KEY (idempleado, fecha, tiposueldo));
