@@ -10,15 +10,7 @@ namespace SdkHojaElectronica.Tests
         readonly StandIn standIn;
         public HojaConsultasTests(StandIn s) { standIn = s; }
 
-        TSdkHojaElectronica Hoja(TSdkHojaElectronica.modo modo)
-        {
-            var h = new TSdkHojaElectronica();
-            h.setModoEjecucion(modo);
-            h.setSesion(standIn.NuevaSesion());
-            return h;
-        }
-
-        static string[] Celdas(TSdkHojaElectronica h, string codigo) => new[] {
+        static string[] Celdas(ISdkHojaElectronica h, string codigo) => new[] {
             h.NOMBREEMPLEADO(codigo), h.ESTADOEMPL(codigo), h.FECHAALTABAJAREING(codigo, "fechaalta"),
             h.DATOEMPLEADO(codigo, "rfc"), h.DATOEMPLEADOPERIODO(codigo, "1", 2026, 2, "estadoempleado"),
             h.DATOPERIODO("1", 2026, 3, "idperiodo"), h.BuscaFechaPeriodo("2026", "2", "1", "fechafin"),
@@ -27,7 +19,8 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H1_AnalisisYCalculoRespondenComoLaLecturaDirectaDesdeElBuffer()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var sesion = standIn.NuevaSesion();
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR, sesion);
             string[] uno = Celdas(h, "001"), dos = Celdas(h, "002");
             Assert.Equal("Gomez Ruiz Maria", dos[0]);
             Assert.DoesNotContain("", uno);
@@ -39,7 +32,7 @@ namespace SdkHojaElectronica.Tests
             Assert.Equal(uno, Celdas(h, "001"));
             Assert.Equal(dos, Celdas(h, "002"));
             // With the server out of reach the same cells still come from the buffer.
-            h.sesionActual.put("stringConexion", "server=127.0.0.1,1;user id=sa;password=x;Connect Timeout=2");
+            sesion.put("stringConexion", "server=127.0.0.1,1;user id=sa;password=x;Connect Timeout=2");
             Assert.Equal(uno, Celdas(h, "001"));
             Assert.Equal(dos, Celdas(h, "002"));
         }
@@ -47,7 +40,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H1_UnaLecturaNoRegistradaEnAnalisisSeRespondeEnCalculo()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             h.NOMBREEMPLEADO("001");
             h.setModoEjecucion(TSdkHojaElectronica.modo.MODO_CALCULO);
             Assert.Equal("Perez Lopez Juan", h.NOMBREEMPLEADO("001"));
@@ -58,7 +51,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H2_DatosDelEmpleado()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("Perez Lopez Juan", h.NOMBREEMPLEADO("001"));
             Assert.Equal("R", h.ESTADOEMPL("002"));
             Assert.Equal("M", h.BASECOTIZACION("002"));
@@ -75,7 +68,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H3_Periodos()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("5", h.DATOPERIODO("2", 2026, 2, "idperiodo"));
             Assert.Equal("3", h.buscaPeriodo("1", "2026", "3"));
             Assert.Equal("4", h.buscaPeriodoActual("idperiodo", 2));
@@ -86,7 +79,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H4_EmpresaYConceptos()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("Empresa Demo SA", h.DatoEmpresa("nombreempresa"));
             Assert.Equal("I.M.S.S.", h.NombreConc(52, "D"));
             Assert.Equal("", h.NombreConc(52, "P"));
@@ -95,7 +88,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H5_FotoDelEmpleadoAUnArchivo()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string ruta = h.Foto_Empleado("001", dir);

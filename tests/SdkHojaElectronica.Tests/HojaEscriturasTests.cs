@@ -8,12 +8,11 @@ namespace SdkHojaElectronica.Tests
     public class HojaEscriturasTests : IClassFixture<StandIn>
     {
         readonly StandIn standIn;
-        readonly TSdkHojaElectronica h = new TSdkHojaElectronica();
+        readonly ISdkHojaElectronica h;
         public HojaEscriturasTests(StandIn s)
         {
             standIn = s;
-            h.setModoEjecucion(TSdkHojaElectronica.modo.MODO_CELDA);
-            h.setSesion(s.NuevaSesion());
+            h = s.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
         }
 
         string Lee(string sql)
@@ -84,9 +83,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void LecturasEnAnalisisYCalculo()
         {
-            var b = new TSdkHojaElectronica();
-            b.setModoEjecucion(TSdkHojaElectronica.modo.MODO_ANALISIS);
-            b.setSesion(standIn.NuevaSesion());
+            var b = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             Func<object[]> lee = () => new object[] { b.ExisteConcepto("nom10008", "1", "2", "2"), b.ExisteConcepto("nom10007", "1", "2", "2"),
                 b.fExisteReciboConMovimientoso("2", "2"), b.DatoIncidencia("valor", "nom10009", "1", "05/01/2026"), b.BuscaVacaciones("2", "19/01/2026").Contains("0.75,\"fechainicio\":\"19/01/2026\",\"fechafin\":\"21/01/2026\"") };
             lee();

@@ -7,18 +7,10 @@ namespace SdkHojaElectronica.Tests
         readonly StandIn standIn;
         public HojaSalariosTests(StandIn s) { standIn = s; }
 
-        TSdkHojaElectronica Hoja(TSdkHojaElectronica.modo modo)
-        {
-            var h = new TSdkHojaElectronica();
-            h.setModoEjecucion(modo);
-            h.setSesion(standIn.NuevaSesion());
-            return h;
-        }
-
         [Fact]
         public void H9_SalarioVigenteYAnteriorDirectoYBuffer()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             // 003: history 240 (2022), 251 (2023); current 262 (2024). Period 1/2026 ends 15/01/2026.
             Assert.Equal(262, h.SBCVIG("1", "003", "2026"));
             Assert.Equal("01/01/2024", h.SBCVIGFECHA("1", "003", "2026"));
@@ -31,7 +23,7 @@ namespace SdkHojaElectronica.Tests
             Assert.Equal(300, h.SBCySALDIARIO("001", "sueldodiario"));
             Assert.Equal(315.04, h.SALARIOMINIMO("A"));
 
-            h = Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
+            h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             h.SBCVIG("2", "001", "2026"); h.SBCANT("001", "2026", "2"); h.SBC("002"); h.fSBCVig_CTP("003", "30/06/2023");
             h.setModoEjecucion(TSdkHojaElectronica.modo.MODO_CALCULO);
             Assert.Equal(315.5, h.SBCVIG("2", "001", "2026"));
@@ -43,7 +35,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H10_MovimientoUltimoYAnterior()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(420, double.Parse(h.IMSSBAJA("002", "salario")));
             Assert.Equal(400, double.Parse(h.IMSSBAJAANT("002", "salario")));
             Assert.Equal(262, double.Parse(h.IMSSMODIFICACION("003", "salario")));
@@ -51,7 +43,7 @@ namespace SdkHojaElectronica.Tests
             Assert.Equal("", h.IMSSBAJA("001", "salario"));
             Assert.Equal("", h.IMSSREINGRESOANT("003", "salario"));
 
-            h = Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
+            h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             h.IMSSREINGRESO("002", "salario"); h.IMSSREINGRESOANT("002", "salario"); h.IMSSBAJA("001", "salario");
             h.setModoEjecucion(TSdkHojaElectronica.modo.MODO_CALCULO);
             Assert.Equal(470.25, double.Parse(h.IMSSREINGRESO("002", "salario")));

@@ -11,18 +11,10 @@ namespace SdkHojaElectronica.Tests
 
         const string Join = "JOIN nom10023 tp ON tp.idtipoperiodo = p.idtipoperiodo", Semanal = "AND tp.nombretipoperiodo = 'Semanal'";
 
-        TSdkHojaElectronica Hoja(TSdkHojaElectronica.modo modo)
-        {
-            var h = new TSdkHojaElectronica();
-            h.setModoEjecucion(modo);
-            h.setSesion(standIn.NuevaSesion());
-            return h;
-        }
-
         [Fact]
         public void H6_MovimientosDeDosPeriodos()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(4200, h.fMovimiento("001", 1, "P", 2026, 1, 2));
             Assert.Equal(2100, h.fMovimiento("001", 1, "P", 2026, 2, 2));
             Assert.Equal(5, h.fImporteMovimiento("001", 5, "P", 2026, 1, 2, "valor", "1"));
@@ -34,7 +26,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H7_AcumuladosDeDosPeriodos()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(4450, h.ACUMULADO("001", "Percepciones", 2026, 1, 1));
             Assert.Equal(0, h.ACUMULADO("001", "Percepciones", 2026, 2, 12));
             Assert.Equal(6300, h.ACUMULADOPERIODO("002", "Percepciones", 2026, 1, 2, "1"));
@@ -44,7 +36,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H8_DiasEIncidenciasDeDosPeriodos()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(2, h.DIASSEPT("001", 2026, 1, 2));
             Assert.Equal(11, h.fCalculaDias("001", "diastrabajados", 2026, 1, 2));
             Assert.Equal(5, h.DIASTRABySEPTPRO_HISTORICO("001", 2026, 1, 2, "diastrabajados"));
@@ -56,7 +48,7 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void CTP_ElFiltroDeTipoDePeriodoCambiaLaSuma()
         {
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(14250, h.fMovimientoTipoPerCTP(1, "P", "01/01/2026", "31/01/2026", "", ""));
             Assert.Equal(10500, h.fMovimientoTipoPerCTP(1, "P", "01/01/2026", "31/01/2026", Join, Semanal));
             Assert.Equal(0, h.fMovimientoCTP("003", 1, "P", "01/01/2026", "31/01/2026", Join, Semanal));
@@ -69,8 +61,8 @@ namespace SdkHojaElectronica.Tests
         [Fact]
         public void H6_BufferIgualADirecto()
         {
-            double directo = Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR).fMovimiento("002", 1, "P", 2026, 1, 2);
-            var h = Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
+            double directo = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR).fMovimiento("002", 1, "P", 2026, 1, 2);
+            var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             Assert.Equal(0, h.fMovimiento("002", 1, "P", 2026, 1, 2));
             h.fMovimiento("001", 1, "P", 2026, 1, 2);
             h.setModoEjecucion(TSdkHojaElectronica.modo.MODO_CALCULO);

@@ -31,6 +31,15 @@ namespace SdkHojaElectronica.Tests
             return s;
         }
 
+        /// <summary>A TSdkHojaElectronica as a spreadsheet reaches it: through ISdkHojaElectronica, in the mode, on the session.</summary>
+        public ISdkHojaElectronica Hoja(TSdkHojaElectronica.modo modo, Sesion sesion = null)
+        {
+            ISdkHojaElectronica h = new TSdkHojaElectronica();
+            h.setModoEjecucion(modo);
+            h.setSesion(sesion ?? NuevaSesion());
+            return h;
+        }
+
         public void Dispose()
         {
             proceso.Kill();
