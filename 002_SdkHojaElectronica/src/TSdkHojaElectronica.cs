@@ -362,7 +362,6 @@ namespace SdkHojaElectronica
             sqlCodigoPostal = new SentenciaPreparada("UPDATE @tabla SET codigopostal = @cp WHERE rfc = @rfc");
         }
 
-
         private static string escapaSql(string aValor)
         {
             return aValor == null ? null : aValor.Replace("'", "''");
@@ -663,7 +662,6 @@ namespace SdkHojaElectronica
             return ruta;
         }
 
-
         private static Parametros paramsPeriodos(string aCodigoEmpleado, short aEjercicio, short aPeriodoInicial, short aPeriodoFinal)
         {
             Parametros p = new Parametros();
@@ -830,7 +828,6 @@ namespace SdkHojaElectronica
             return leeNumero(sqlIncidenciaCTP, p, "valor");
         }
 
-
         /// <summary>
         /// Salary in force at aFin: the latest of the history rows 'I' (nom10019) and the current
         /// one (nom10001) dated on or before it, with its date and the history salary before it.
@@ -976,7 +973,6 @@ namespace SdkHojaElectronica
         {
             return movimientoIMSS(aCodigoEmpleado, "M", aCampo, 1);
         }
-
 
         /// <summary>
         /// Runs a statement directly, outside the buffer: the rows it read or changed, or -1 when it fails.

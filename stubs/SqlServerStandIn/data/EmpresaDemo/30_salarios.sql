@@ -6,6 +6,7 @@ INSERT INTO nom10019 VALUES (3, '2023-01-01 00:00:00', 'I', 251.00, 4, 2);
 
 -- IMSS movements. tipomovimiento: B termination, R re-entry, M salary change.
 CREATE TABLE nom10050 (idempleado INTEGER, tipomovimiento VARCHAR(1), fecha DATETIME, salario DECIMAL(18,2), PRIMARY KEY (idempleado, tipomovimiento, fecha));
+INSERT INTO nom10050 VALUES (1, 'M', '2025-01-01 00:00:00', 315.50);
 INSERT INTO nom10050 VALUES (2, 'B', '2021-03-31 00:00:00', 400.00);
 INSERT INTO nom10050 VALUES (2, 'R', '2021-09-01 00:00:00', 410.00);
 INSERT INTO nom10050 VALUES (2, 'M', '2024-01-01 00:00:00', 420.00);
