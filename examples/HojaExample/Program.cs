@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using SdkHojaElectronica;
 
 // Hace la parte de la hoja de calculo: crea las clases del SDK y las llama por sus interfaces.
@@ -31,8 +32,12 @@ class Program
         sbc.setCodigoEmpleado(codigo, int.Parse(tipo));
         if (args.Length > 6)
         {
-            Console.WriteLine("modificaSalInt: " + sbc.modificaSalInt(float.Parse(args[5], CultureInfo.InvariantCulture), args[6]));
+            float sueldo = float.Parse(args[5], CultureInfo.InvariantCulture);
+            Console.WriteLine("modificaSalInt: " + sbc.modificaSalInt(sueldo, args[6]));
             sbc.setCodigoEmpleado(codigo, int.Parse(tipo));
+            int fecha = int.Parse(DateTime.ParseExact(args[6], "dd/MM/yyyy", CultureInfo.InvariantCulture).ToString("yyyyMMdd"));
+            Console.WriteLine("ArchivoNomSalario: " + sbc.ArchivoNomSalario(Path.GetTempPath(), bdd, "Tipo" + tipo, sueldo, fecha));
+            Console.WriteLine(File.ReadAllText(Path.Combine(Path.GetTempPath(), "nomSalario.ini")));
         }
         Console.WriteLine("Salario integrado: " + sbc.salarioIntegrado() + " desde " + sbc.fechaSalarioIntegrado());
         Console.WriteLine("Salario variable: " + sbc.salarioVariable() + " desde " + sbc.fechaSalarioVariable());
