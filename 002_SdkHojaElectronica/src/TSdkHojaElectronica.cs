@@ -377,7 +377,8 @@ namespace SdkHojaElectronica
         }
 
         /// <summary>
-        /// Lets a buffered read that found nothing fall back to a direct query.
+        /// Called by BufferDatos when a buffered read finds nothing it was asked for; ejecutaQueryBuffer
+        /// answers such a read (it gets null) with a direct query.
         /// </summary>
         public static void calcularDependiente()
         {
