@@ -419,17 +419,21 @@ namespace SdkHojaElectronica
         protected string leeCadena(SentenciaPreparada aSentencia, Parametros aParams, string aColumna)
         {
             string valor = "";
+            ResultSet r = null;
             try
             {
-                ResultSet r = ejecutaQueryBuffer(aSentencia, aParams);
+                r = ejecutaQueryBuffer(aSentencia, aParams);
                 if (r != null && r.next())
                     valor = r.getString(aColumna);
-                if (r != null)
-                    r.close();
             }
             catch (Exception)
             {
                 valor = "";
+            }
+            finally
+            {
+                if (r != null)
+                    r.close();
             }
             return valor;
         }
@@ -644,12 +648,11 @@ namespace SdkHojaElectronica
             Parametros p = new Parametros();
             p.setParametro("codigoempleado", literal(aCodigoEmpleado));
             string ruta = "";
+            ResultSet r = null;
             try
             {
-                ResultSet r = ejecutaQueryBuffer(sqlFotoEmpleado, p);
+                r = ejecutaQueryBuffer(sqlFotoEmpleado, p);
                 byte[] foto = (r != null && r.next()) ? r.getBytes("foto") : null;
-                if (r != null)
-                    r.close();
                 if (foto != null)
                 {
                     ruta = Path.Combine(temp_path, aCodigoEmpleado + ".jpg");
@@ -659,6 +662,11 @@ namespace SdkHojaElectronica
             catch (Exception)
             {
                 ruta = "";
+            }
+            finally
+            {
+                if (r != null)
+                    r.close();
             }
             return ruta;
         }
@@ -1001,6 +1009,7 @@ namespace SdkHojaElectronica
         /// <summary>1 when aTabla holds a movement of the concept for the employee in the period, 0 when not.</summary>
         public double ExisteConcepto(string aTabla, string aIdEmpleado, string aIdConcepto, string aIdPeriodo)
         {
+            ResultSet r = null;
             try
             {
                 Parametros p = new Parametros();
@@ -1008,15 +1017,17 @@ namespace SdkHojaElectronica
                 p.setParametro("idempleado", int.Parse(aIdEmpleado));
                 p.setParametro("idperiodo", int.Parse(aIdPeriodo));
                 p.setParametro("idconcepto", int.Parse(aIdConcepto));
-                ResultSet r = ejecutaQueryBuffer(sqlExisteConcepto, p);
-                double existe = r != null && r.next() ? 1 : 0;
-                if (r != null)
-                    r.close();
-                return existe;
+                r = ejecutaQueryBuffer(sqlExisteConcepto, p);
+                return r != null && r.next() ? 1 : 0;
             }
             catch (Exception)
             {
                 return -1;
+            }
+            finally
+            {
+                if (r != null)
+                    r.close();
             }
         }
 
@@ -1194,12 +1205,13 @@ namespace SdkHojaElectronica
         /// <summary>The employee's vacation card that starts on aFechaInicio, as JsonTarjetaVacaciones; "" when none.</summary>
         public string BuscaVacaciones(string aIdEmpleado, string aFechaInicio)
         {
+            ResultSet r = null;
             try
             {
                 Parametros p = new Parametros();
                 p.setParametro("idempleado", int.Parse(aIdEmpleado));
                 p.setParametro("fechainicio", literal(aFechaInicio));
-                ResultSet r = ejecutaQueryBuffer(sqlBuscaVacaciones, p);
+                r = ejecutaQueryBuffer(sqlBuscaVacaciones, p);
                 if (r == null || !r.next())
                     return "";
                 JsonTarjetaVacaciones t = new JsonTarjetaVacaciones
@@ -1215,12 +1227,16 @@ namespace SdkHojaElectronica
                     timestamp = r.getString("timestamp"),
                     fechapago = r.getString("fechapago")
                 };
-                r.close();
                 return JsonConvert.SerializeObject(t);
             }
             catch (Exception)
             {
                 return "";
+            }
+            finally
+            {
+                if (r != null)
+                    r.close();
             }
         }
 

@@ -78,6 +78,7 @@ namespace SdkHojaElectronica.Tests
                 Assert.Equal(new double[] { 3, 2, 3, 1 }, new[] { "idtipoincidencia", "idtarjetavacaciones", "idperiodo", "valor" }
                     .Select(c => h.DatoIncidencia(c, "nom10010", "1", dia)));
             Assert.Equal("", h.BuscaVacaciones("1", "21/01/2026"));
+            Assert.Equal("Perez Lopez Juan", h.NOMBREEMPLEADO("001"));
         }
 
         [Fact]
