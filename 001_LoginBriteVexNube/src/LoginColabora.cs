@@ -125,8 +125,7 @@ namespace LoginBriteVexNube
 
 
                
-                // When the silent call fails, loginResult stays null and the method returns the
-                // JSON text "null", not the error message.
+                // When the silent call fails, the answer carries IsOk false and the error message.
                 if (authenticationResult.IsOk) { 
                     loginResult = new LoginResult();
                     loginResult.IsOk = authenticationResult.IsOk;
@@ -140,6 +139,12 @@ namespace LoginBriteVexNube
                     TokenResponse.timestamp = DateTime.Now;
                     TokenResponse.expires_on = authenticationResult.Account.ExpiresOn;
                     loginResult.Token = TokenResponse;
+                }
+                else
+                {
+                    loginResult = new LoginResult();
+                    loginResult.IsOk = authenticationResult.IsOk;
+                    loginResult.Error = authenticationResult.Error;
                 }
 
                 //Regresa objeto del login serializado

@@ -57,12 +57,14 @@ public class LoginColaboraTests : IDisposable
     }
 
     [Fact]
-    public void L2_RefreshToken_SinLoginEsErrorYTrasLoginFallidoEsNull()
+    public void L2_RefreshToken_SinLoginEsErrorYTrasLoginFallidoDiceElError()
     {
         ILoginColabora login = new LoginColabora();
         Assert.StartsWith("error: ", login.RefreshToken());
         login.Authenticate(Servidor(Path.Combine(standIn, "settings.json")));
-        Assert.Equal("null", login.RefreshToken());
+        var r = JObject.Parse(login.RefreshToken());
+        Assert.False((bool)r["IsOk"]);
+        Assert.NotEqual("", (string)r["Error"]);
     }
 
     [Fact]

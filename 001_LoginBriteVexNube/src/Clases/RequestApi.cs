@@ -8,10 +8,12 @@ namespace LoginBriteVexNube.Clases
 {
     public class RequestApi
     {
-        private HttpClient _httpClient;
+        // One client for the process, so each Authenticate does not leave another client and its
+        // connections behind.
+        private static readonly HttpClient _httpClient = new HttpClient();
+        private readonly Uri _urlBase;
         public RequestApi(String UrlBase) {
-            _httpClient = new HttpClient();
-            _httpClient.BaseAddress = new Uri(UrlBase);
+            _urlBase = new Uri(UrlBase);
         
         
         }
@@ -23,7 +25,7 @@ namespace LoginBriteVexNube.Clases
                 ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
                 
                 //Llamando endpoint que retorna la configuracion del B2C
-                var response = await _httpClient.GetAsync($"/api/session");
+                var response = await _httpClient.GetAsync(new Uri(_urlBase, "/api/session"));
                 
                 //Convirtiendo a string el objeto HTTP retornado
                 var responseContent = await response.Content.ReadAsStringAsync();
