@@ -548,7 +548,7 @@ namespace SdkHojaElectronica
 		[DispId(4)]
 		string servidor { get; set; }
 
-		[DispId(2)]
+		[DispId(5)]
 		void setEmpresaServidorUsuario(string aNombreBD, string aNombreUsuario, string aPassword, string aServidor);
 	}
 

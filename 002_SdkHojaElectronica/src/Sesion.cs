@@ -185,6 +185,7 @@ namespace SdkHojaElectronica
             // Declared outside the try so finally can close the reader even when reading fails
             // partway.
             StreamReader archivo = null;
+            RegistryKey reg = null;
             gBdd = aNombreBD;
             gServidor = aServidor;
             String encripPassword = "false";
@@ -192,7 +193,7 @@ namespace SdkHojaElectronica
             try
             {   /* Obtiene la ruta de la configuración. */
                 // Falls back to the 32-bit registry view when the native key is missing.
-                RegistryKey reg = Registry.LocalMachine.OpenSubKey("Software\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS", false);
+                reg = Registry.LocalMachine.OpenSubKey("Software\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS", false);
                 if (reg == null)
                     reg = Registry.LocalMachine.OpenSubKey("Software\\WOW6432Node\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS", false);
                 // If neither key exists, reg is null and the exception is swallowed below, so the
@@ -230,6 +231,8 @@ namespace SdkHojaElectronica
             {
                 if (archivo != null)
                     archivo.Close();
+                if (reg != null)
+                    reg.Close();
             }
             // Decrypts only when the properties file says "true", in any letter case.
             if (encripPassword.ToUpper() == "TRUE")

@@ -10,6 +10,8 @@ namespace SdkHojaElectronica
     {
         //Propiedades de la clase
         private Sesion sesion;
+        // Held while resultSet is open, so no other query is sent on it until its rows are read.
+        private Conexion conexionLista;
         protected ResultSet resultSet;
         protected ResultSet resultSetLoginHE;
         protected ResultSet resultSetRegresaNivel;
@@ -64,64 +66,72 @@ namespace SdkHojaElectronica
         {
             try
             {
-                Conexion conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
-                resultSet = conexion.ejecutaQueryEmpresa(query);
-                conexion.cerrar();
+                conexionLista = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
+                resultSet = conexionLista.ejecutaQueryEmpresa(query);
                 return true;
             }
             catch (Exception)
             {
+                if (conexionLista != null) conexionLista.cerrar();
                 return false;
             }
         }
 
         protected bool execQueryLoginHE(string aUser, string aPass)
         {
+            Conexion conexion = null;
             try
             {
-                Conexion conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
-                // Unlike execQuery, these helpers do not close the connection after running the
-                // query.
+                conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
                 resultSetLoginHE = conexion.ejecutaQueryEmpresa(String.Format(queryLoginHE, escapaSql(aUser), escapaSql(aPass)));
+                conexion.cerrar();
                 return true;
             }
             catch (Exception)
             {
+                if (conexion != null) conexion.cerrar();
                 return false;
             }
         }
 
         protected bool execQueryRegresaNivel(string aNivel, string aNombreEmpresa)
         {
+            Conexion conexion = null;
             try
             {
-                Conexion conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
                 resultSetRegresaNivel = conexion.ejecutaQueryEmpresa(String.Format(queryRegresaNivel, escapaSql(aNivel), escapaSql(aNombreEmpresa)));
+                conexion.cerrar();
                 return true;
             }
             catch (Exception)
             {
+                if (conexion != null) conexion.cerrar();
                 return false;
             }
         }
 
         protected bool execQueryRegresaNivelPerfil(string aNivel)
         {
+            Conexion conexion = null;
             try
             {
-                Conexion conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesion.get("stringConexion"));
                 resultSetRegresaNivelPerfil = conexion.ejecutaQueryEmpresa(String.Format(queryRegresaNivelPerfil, escapaSql(aNivel)));
+                conexion.cerrar();
                 return true;
             }
             catch (Exception)
             {
+                if (conexion != null) conexion.cerrar();
                 return false;
             }
         }
 
         /// <summary>
         /// Returns 1 with the first row loaded, 0 when there are no rows, and -1 when the query
-        /// fails. The earlier result set is closed first, and errors from that close are ignored.
+        /// fails. The earlier result set is closed first, and errors from that close are ignored;
+        /// its connection goes back to the pool.
         /// </summary>
         protected int buscaPrimero()
         {
@@ -135,6 +145,7 @@ namespace SdkHojaElectronica
                 { 
                 }
             }
+            if (conexionLista != null) conexionLista.cerrar();
             if (execQuery())
             {
                 if (resultSet.next())
@@ -142,6 +153,8 @@ namespace SdkHojaElectronica
                     getValores();
                     return 1;
                 }
+                resultSet.close();
+                conexionLista.cerrar();
             }
             else 
             {
@@ -151,8 +164,8 @@ namespace SdkHojaElectronica
         }
 
         /// <summary>
-        /// Must follow a buscaPrimero that succeeded; at the end of the rows the set is closed and
-        /// 0 is returned.
+        /// Must follow a buscaPrimero that succeeded; at the end of the rows the set is closed, its
+        /// connection goes back to the pool and 0 is returned.
         /// </summary>
         protected int buscaSiguiente()
         {
@@ -164,6 +177,7 @@ namespace SdkHojaElectronica
             else
             {
                 resultSet.close();
+                conexionLista.cerrar();
                 return 0;
             }
         }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using Xunit;
 
@@ -49,6 +52,10 @@ namespace SdkHojaElectronica.Tests
             s.setEmpresaServidor("nomGenerales", srv);
             Assert.Equal("database= nomGenerales;server = " + srv + ";Integrated Security= True", ((Sesion)s).get("stringConexion"));
             Assert.Equal("nomGenerales," + srv, s.bdd + "," + s.servidor);
+
+            // A late-bound caller reaches each setter by its own DispId.
+            var ids = typeof(ISesion).GetMembers().Select(m => m.GetCustomAttributes(typeof(DispIdAttribute), false)).Where(a => a.Length > 0).Select(a => ((DispIdAttribute)a[0]).Value);
+            Assert.Equal(ids.Count(), ids.Distinct().Count());
         }
 
         [Fact]
@@ -94,7 +101,7 @@ namespace SdkHojaElectronica.Tests
             Assert.Equal(0, ef.buscaPrimero());
 
             ISdkDepartamentos d = new TSdkDepartamentos();
-            d.setSesion("nomGenerales", srv, StandIn.Usuario, StandIn.Password);
+            d.setSesion("EmpresaDemo", srv, StandIn.Usuario, "otra");
             Assert.Equal(-1, d.buscaPrimero());
         }
 
@@ -103,8 +110,21 @@ namespace SdkHojaElectronica.Tests
         {
             ISdkListaEmpresas em = new TSdkListaEmpresas();
             em.setSesion(srv, StandIn.Usuario, StandIn.Password);
-            Assert.Equal(new[] { 1, -1, -2 }, new[] { em.LoginHE("SUPERVISOR", "secreto"), em.LoginHE("CAPTURA", "captura"), em.LoginHE("SUPERVISOR", "captura") });
-            Assert.Equal(new[] { "1", "0", "" }, new[] { em.RegresaNivel("1", "Empresa Demo SA"), em.RegresaNivel("1", "Comercial del Norte SA"), em.RegresaNivel("3", "Empresa Demo SA") });
+            Assert.Equal(1, em.buscaPrimero()); // the list stays open on its first row
+            var consola = Console.Out;
+            var salida = new StringWriter();
+            Console.SetOut(salida);
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.Equal(new[] { 1, -1, -2 }, new[] { em.LoginHE("SUPERVISOR", "secreto"), em.LoginHE("CAPTURA", "captura"), em.LoginHE("SUPERVISOR", "captura") });
+                    Assert.Equal(new[] { "1", "0", "" }, new[] { em.RegresaNivel("1", "Empresa Demo SA"), em.RegresaNivel("1", "Comercial del Norte SA"), em.RegresaNivel("3", "Empresa Demo SA") });
+                }
+            }
+            finally { Console.SetOut(consola); }
+            // Each call hands its connection back to the pool: one connection serves them all.
+            Assert.InRange(Regex.Matches(salida.ToString(), "Creando conexion").Count, 0, 1);
         }
     }
 }
