@@ -100,16 +100,18 @@ namespace SdkHojaElectronica
         /// </summary>
         protected ResultSet ejecutaQueryBuffer(SentenciaPreparada aSentencia, Parametros aParams)
         {
+            Conexion conexion = null;
             try
             {
                 BufferBD buffer = (BufferBD)gBuffers[sesionActual];
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 ResultSet r = conexion.ejecutaQueryEmpresa(aSentencia.getSQL(aParams));
                 conexion.cerrar();
                 return r;
             }
             catch (Exception e)
             {
+                if (conexion != null) conexion.cerrar();
                 Console.WriteLine(e.Message);
                 Console.WriteLine(e.StackTrace);
                 throw (new Exception("Error en la sentencia " + aSentencia.getIdentificador()));
@@ -234,6 +236,13 @@ namespace SdkHojaElectronica
                     gFecSalMix = "";
                }
             }
+            else
+            {
+                // No row: nothing of the previous employee is kept for the salary changes.
+                gcidPeriodo = gidEmpleado = gidTipoPeriodo = 0;
+                gSalInt = gSalVar = gSalMix = 0;
+                gBaseCot = gFecSalInt = gFecSalVar = gFecSalMix = "";
+            }
             // Throws if r is null, because the null check above covers only the row read.
             r.close();
         }
@@ -271,10 +280,11 @@ namespace SdkHojaElectronica
         /// </summary>
         public int modificaSalInt(float sueldo, string fecha)
         {
+            Conexion conexion = null;
             try
             {
                 fecha = escapaSql(fecha);
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 // Relies on setCodigoEmpleado having run first, since the employee ids, dates and
                 // old salaries are embedded from the cached fields.
                 string eje = ("BEGIN TRAN " +
@@ -312,9 +322,9 @@ namespace SdkHojaElectronica
                     "			IF @@Error <> 0 GOTO TRATARERROR; " +
                     "			UPDATE NOM10034 SET sueldointegrado = " + sueldo + ", fechasueldointegrado= convert(DATETIME,'" + fecha + "',103) WHERE idempleado = " + gidEmpleado + "  and cidperiodo = " + gcidPeriodo + "; " +
                     "			IF @@Error <> 0 GOTO TRATARERROR; " +
-                    "			UPDATE NOM10001 SET calculado = 'false' WHERE idempleado = " + gidEmpleado + "; " +
-                    "			IF @@Error <> 0 GOTO TRATARERROR; " +
                     "		end; " +
+                    "UPDATE NOM10001 SET calculado = 'false' WHERE idempleado = " + gidEmpleado + "; " +
+                    "IF @@Error <> 0 GOTO TRATARERROR; " +
                     "COMMIT TRAN " +
                     "GOTO SALIR " +
                     
@@ -329,6 +339,7 @@ namespace SdkHojaElectronica
             }
             catch (Exception w)
             {
+                if (conexion != null) conexion.cerrar();
                 if (w.Message.Contains("duplicate"))
                 {
                     return -2;
@@ -344,10 +355,11 @@ namespace SdkHojaElectronica
         /// </summary>
         public int modificaSalVar(float sueldo, string fecha)
         {
+            Conexion conexion = null;
             try
             {
                 fecha = escapaSql(fecha);
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 string eje = ("BEGIN TRAN " +
                     "if '" + gFecSalVar + "' != '" + fecha + "' " +
                     "begin " +
@@ -383,9 +395,9 @@ namespace SdkHojaElectronica
                     "			IF @@Error <> 0 GOTO TRATARERROR; " +
                     "			UPDATE NOM10034 SET sueldovariable = " + sueldo + ", fechasueldovariable= convert(DATETIME,'" + fecha + "',103) WHERE idempleado = " + gidEmpleado + "  and cidperiodo = " + gcidPeriodo + "; " +
                     "			IF @@Error <> 0 GOTO TRATARERROR; " +
-                    "			UPDATE NOM10001 SET calculado = 'false' WHERE idempleado = " + gidEmpleado + "; " +
-                    "			IF @@Error <> 0 GOTO TRATARERROR; " +
                     "		end; " +
+                    "UPDATE NOM10001 SET calculado = 'false' WHERE idempleado = " + gidEmpleado + "; " +
+                    "IF @@Error <> 0 GOTO TRATARERROR; " +
                     "COMMIT TRAN " +
                     "GOTO SALIR " +
                         
@@ -398,6 +410,7 @@ namespace SdkHojaElectronica
             }
             catch (Exception w)
             {
+                if (conexion != null) conexion.cerrar();
                 if (w.Message.Contains("duplicate"))
                 {
                     return -2;
@@ -417,10 +430,10 @@ namespace SdkHojaElectronica
           try
           {
             //Se guarda el nuevo salario en el archivo nomsalario.ini
-            WritePrivateProfileString(NomTipoPer + "__I", gidEmpleado.ToString(), fecha + ",I," + sueldo, rutaempresa + "nomSalario.ini");
-            // The return value of WritePrivateProfileString is ignored, so a failed write still
-            // returns 0.
-            WritePrivateProfileString("Empresa", "Nombre", NomEmpresa , rutaempresa + "nomSalario.ini");
+            if (!WritePrivateProfileString(NomTipoPer + "__I", gidEmpleado.ToString(), fecha + ",I," + sueldo, rutaempresa + "nomSalario.ini"))
+                return -1;
+            if (!WritePrivateProfileString("Empresa", "Nombre", NomEmpresa , rutaempresa + "nomSalario.ini"))
+                return -1;
           }
           catch
           {
@@ -452,8 +465,10 @@ namespace SdkHojaElectronica
             }
             try
             {
-                WritePrivateProfileString(mantipo, gidEmpleado.ToString(), fecha + "," + tipoSalario + "," + sueldo, rutaempresa + "nomSalario.ini");
-                WritePrivateProfileString("Empresa", "Nombre", NomEmpresa, rutaempresa + "nomSalario.ini");
+                if (!WritePrivateProfileString(mantipo, gidEmpleado.ToString(), fecha + "," + tipoSalario + "," + sueldo, rutaempresa + "nomSalario.ini"))
+                    return -1;
+                if (!WritePrivateProfileString("Empresa", "Nombre", NomEmpresa, rutaempresa + "nomSalario.ini"))
+                    return -1;
             }
             catch
             {
@@ -500,13 +515,14 @@ namespace SdkHojaElectronica
         /// </summary>
         public int bBorraArchivoCtrlExclusivo(string sBDEmpresaAct)
         {
+            Conexion conexion = null;
             try
             {
                 string w;
                 string compname = System.Environment.MachineName;
                 string bddTexto = escapaSql(sBDEmpresaAct);
                 string bddTabla = sBDEmpresaAct == null ? null : sBDEmpresaAct.Replace("]", "]]");
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 w = "IF OBJECT_ID('tempdb..##nomExcEmpresa" + bddTexto + "_" + compname + "') IS NOT NULL Drop Table [##nomExcEmpresa" + bddTabla + "_" + compname + "] ";
                 conexion.ejecutaQuery(w).Close();
                 w = "IF OBJECT_ID('tempdb..##nomExcEmpresa') IS NOT NULL Drop Table [##nomExcEmpresa]";
@@ -515,19 +531,20 @@ namespace SdkHojaElectronica
            }
            catch (Exception)
            {
+               if (conexion != null) conexion.cerrar();
                return -1;
            }
             return 0;
         }
 
         /// <summary>
-        /// True if any global temp table name starts with the company's prefix, whichever machine
-        /// created it.
+        /// True if the company's global temp table exists, whichever machine created it: the name
+        /// is matched as text, then "_" and any machine name.
         /// </summary>
         public bool validaexclusividad(string sBDEmpresaAct)
         {
             Parametros p = new Parametros ();
-            p.setParametro ("nomtabla","'##nomExcEmpresa" + escapaSql(sBDEmpresaAct) + "%'" );
+            p.setParametro ("nomtabla","'##nomExcEmpresa" + escapaSql("" + sBDEmpresaAct).Replace("[", "[[]").Replace("_", "[_]").Replace("%", "[%]") + "[_]%'" );
             ResultSet rValExc = ejecutaQueryBuffer(sqlBuscaTabExc, p);
             if (rValExc != null && rValExc.next())
             {

@@ -323,6 +323,8 @@ static class Motor
             "'false'" => m.Groups[1].Value + " 0",
             _ => m.Value
         });
+        // A LIKE pattern's [x] (a literal x in T-SQL) becomes \x with ESCAPE '\'.
+        s = Regex.Replace(s, @"\blike\s+\x01(\d+)\x01", m => "LIKE " + Lit(Regex.Replace(Valor(m.Groups[1]).Replace("\\", "\\\\"), @"\[(.)\]", @"\$1")) + " ESCAPE '\\'", I);
         s = Regex.Replace(s, @"\bconvert\s*\(\s*(\w+(?:\s*\([\s\d,]*\))?)\s*,", m => "tsql_convert(" + Lit("'" + m.Groups[1].Value + "'") + ",", I);
         s = Regex.Replace(s, @"\bcast\s*\(((?>[^()]|\((?<d>)|\)(?<-d>))*?(?(d)(?!)))\s+as\s+(?:small)?date(?:time2?)?\s*\)", m => "tsql_convert('datetime'," + m.Groups[1].Value + ")", I);
         for (Match m; (m = Regex.Match(s, @"\bselect\s+(distinct\s+)?top\s*\(?\s*(\d+)\s*\)?", I)).Success;)

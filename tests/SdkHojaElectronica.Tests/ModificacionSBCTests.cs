@@ -31,6 +31,8 @@ namespace SdkHojaElectronica.Tests
             var m = Modificacion(out _);
             m.setCodigoEmpleado("003", 2);
             Assert.Equal("262 01/01/2024 0 10/01/2018", Datos(m));
+            m.setCodigoEmpleado("999", 2);
+            Assert.Equal("0  0 ", Datos(m));
         }
 
         [Fact]
