@@ -18,12 +18,13 @@ namespace SdkHojaElectronica
 	
 		public BufferBD(Sesion aSesion) {
 			StreamReader property = null;
+			Microsoft.Win32.RegistryKey clave = null;
 			
 			bufferDatos = new BufferDatos();
 			
 			LIMITE_LLAMADAS = 2000;
 			try {
-				Microsoft.Win32.RegistryKey clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS"); 
+				clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS"); 
 				if (clave == null) { 
 					clave = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\WOW6432Node\\Computación en Acción, SA CV\\CONTPAQ I NÓMINAS"); 
 				} 
@@ -48,6 +49,9 @@ namespace SdkHojaElectronica
 			finally {
 				if(property != null) {
 					property.Close();
+				}
+				if(clave != null) {
+					clave.Close();
 				}
 			}
 			bufferSentencias = new BufferSentencias(aSesion);

@@ -96,10 +96,15 @@ namespace SdkHojaElectronica {
 			while (res == null && porCargar > 0) {
 				lock(this) {
 					try {
-						Monitor.Wait(this);
+						if (porCargar > 0) {
+							Monitor.Wait(this);
+						}
 					} catch(ThreadInterruptedException e) {
 						Console.WriteLine(e.StackTrace);
 					}
+				}
+				if (error != null) {
+					throw error;
 				}
 				res = get(aSentencia, aParams);
 			}

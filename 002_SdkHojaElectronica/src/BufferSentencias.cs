@@ -64,7 +64,9 @@ namespace SdkHojaElectronica {
 			while (aBufferDatos.getHilosEjecutando() > QUERYES_SIMULTANEOS) {
 				lock(aBufferDatos) {
 					try {
-						Monitor.Wait(aBufferDatos);
+						if (aBufferDatos.getHilosEjecutando() > QUERYES_SIMULTANEOS) {
+							Monitor.Wait(aBufferDatos);
+						}
 					} catch(ThreadInterruptedException e) {
 						Console.WriteLine(e.StackTrace);
 					}
@@ -115,8 +117,10 @@ namespace SdkHojaElectronica {
 								valor.Append(val);
 							}
 							
-							if(indice[valor.ToString()]==null) {
-								indice.Add(valor.ToString(),rec);
+							lock(indice) {
+								if(indice[valor.ToString()]==null) {
+									indice.Add(valor.ToString(),rec);
+								}
 							}
 						}
 					} catch(Exception e) {

@@ -17,7 +17,7 @@ namespace SdkHojaElectronica
 		}
 		
 		public void setParametro(string aNombre, Object aValor) {
-			parametros.Add(aNombre,aValor);
+			parametros[aNombre] = aValor;
 		}
 		
 		public IDictionaryEnumerator getEntrySet() {

@@ -17,11 +17,14 @@ namespace SdkHojaElectronica {
 		}
 		
 		public static Conexion getConexion(String aStringConexion) {
-			PoolConexiones pool = (PoolConexiones) pools[aStringConexion];
-			if (pool == null) {
-				Console.WriteLine("Creando pool " + aStringConexion);
-				pool = new PoolConexiones(aStringConexion);
-				pools.Add(aStringConexion,pool);
+			PoolConexiones pool;
+			lock(pools) {
+				pool = (PoolConexiones) pools[aStringConexion];
+				if (pool == null) {
+					Console.WriteLine("Creando pool " + aStringConexion);
+					pool = new PoolConexiones(aStringConexion);
+					pools.Add(aStringConexion,pool);
+				}
 			}
 			return pool.getConexion();
 		}

@@ -22,9 +22,9 @@ namespace SdkHojaElectronica
 			try 
 			{
 				result =  reader[aNombreColumna].ToString();
-			} catch(Exception e) 
+			} catch(Exception) 
 			{
-				result = e.Message;
+				result = "";
 			}
 			return result;
 		}
@@ -45,8 +45,8 @@ namespace SdkHojaElectronica
 		public string getString(int aColumna) {
 			try {
 				return reader.GetValue(aColumna).ToString();
-			} catch(Exception e) {
-				return e.Message;
+			} catch(Exception) {
+				return "";
 			}
 		}
 

@@ -170,6 +170,9 @@ namespace SdkHojaElectronica {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public string getSQL(Parametros aParams) {
+			foreach(ParametroSentencia parametro in parametros.Values) {
+				parametro.setValor(null);
+			}
 			IDictionaryEnumerator paramsEnum = aParams.getEntrySet();
 			while(paramsEnum.MoveNext()) {
 				DictionaryEntry entry = paramsEnum.Entry;

@@ -391,6 +391,7 @@ namespace SdkHojaElectronica
         /// </summary>
         protected ResultSet ejecutaQueryBuffer(SentenciaPreparada aSentencia, Parametros aParams)
         {
+            Conexion conexion = null;
             try
             {
                 BufferBD buffer = (BufferBD)gBuffers[sesionActual];
@@ -400,13 +401,14 @@ namespace SdkHojaElectronica
                     if (buffer.getAnalisis() || rb != null)
                         return rb;
                 }
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 ResultSet r = conexion.ejecutaQueryEmpresa(aSentencia.getSQL(aParams));
                 conexion.cerrar();
                 return r;
             }
             catch (Exception e)
             {
+                if (conexion != null) conexion.cerrar();
                 Console.WriteLine(e.Message);
                 Console.WriteLine(e.StackTrace);
                 throw (new Exception("Error en la sentencia " + aSentencia.getIdentificador()));
@@ -988,9 +990,10 @@ namespace SdkHojaElectronica
         /// </summary>
         private int ejecutaDirecto(SentenciaPreparada aSentencia, Parametros aParams)
         {
+            Conexion conexion = null;
             try
             {
-                Conexion conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
+                conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 SqlDataReader r = conexion.ejecutaQuery(aSentencia.getSQL(aParams));
                 int filas = 0;
                 while (r.Read())
@@ -1001,6 +1004,7 @@ namespace SdkHojaElectronica
             }
             catch (Exception e)
             {
+                if (conexion != null) conexion.cerrar();
                 Console.WriteLine(e.Message);
                 return -1;
             }

@@ -78,12 +78,13 @@ namespace SdkHojaElectronica
 				StringBuilder valor = new StringBuilder();
 				LinkedList<Object> lista = (LinkedList<Object>)parametros[key];
 				int n = lista.Count;
+				LinkedListNode<Object> nodo = lista.First;
 				for(int i = 0; i < n; i++) {
 					if(i > 0) {
 						valor.Append(",");
 					}
-					valor.Append( lista.First.Value );
-					lista.RemoveFirst();
+					valor.Append( nodo.Value );
+					nodo = nodo.Next;
 				}
 				param.setParametro(key,valor.ToString());
 			}
