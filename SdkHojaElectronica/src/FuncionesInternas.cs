@@ -6,8 +6,8 @@ namespace SdkHojaElectronica
 	public static class FuncionesInternas
 	{
 		
-		private const string FormatDateSQL = "yyyyMMdd";
-		private const string FormatDateIn  = "dd/MM/yyyy";
+		internal const string FormatDateSQL = "yyyyMMdd";
+		internal const string FormatDateIn  = "dd/MM/yyyy";
 		
 		
 		public static string formatDateSQL(string aFecha) {

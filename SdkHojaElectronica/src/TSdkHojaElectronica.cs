@@ -623,7 +623,7 @@ namespace SdkHojaElectronica
         private static double fechaSerial(string aFecha)
         {
             DateTime fecha;
-            return DateTime.TryParseExact(aFecha, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out fecha) ? fecha.ToOADate() : 0;
+            return DateTime.TryParseExact(aFecha, FuncionesInternas.FormatDateIn, CultureInfo.InvariantCulture, DateTimeStyles.None, out fecha) ? fecha.ToOADate() : 0;
         }
 
         /// <summary>The column aCampo of the session's company (nomGenerales nom10000, by rutaempresa).</summary>
@@ -1072,7 +1072,7 @@ namespace SdkHojaElectronica
         {
             Parametros p = new Parametros();
             p.setParametro("tabla", new Cadena(aTabla));
-            p.setParametro("fecha", literal(DateTime.Today.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
+            p.setParametro("fecha", literal(DateTime.Today.ToString(FuncionesInternas.FormatDateSQL, CultureInfo.InvariantCulture)));
             return Math.Sign(ejecutaDirecto(sqlFechasMovimientos, p));
         }
 
@@ -1177,8 +1177,8 @@ namespace SdkHojaElectronica
         {
             try
             {
-                DateTime inicio = DateTime.ParseExact(aFechaIncidencia, "dd/MM/yyyy", CultureInfo.InvariantCulture);
-                DateTime fin = DateTime.ParseExact(aFinVacaciones, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+                DateTime inicio = DateTime.ParseExact(aFechaIncidencia, FuncionesInternas.FormatDateIn, CultureInfo.InvariantCulture);
+                DateTime fin = DateTime.ParseExact(aFinVacaciones, FuncionesInternas.FormatDateIn, CultureInfo.InvariantCulture);
                 Parametros p = new Parametros();
                 p.setParametro("idempleado", int.Parse(aIdEmpleado));
                 p.setParametro("ejercicio", inicio.Year);
@@ -1192,7 +1192,7 @@ namespace SdkHojaElectronica
                 {
                     Parametros pd = new Parametros();
                     pd.setParametro("idempleado", int.Parse(aIdEmpleado));
-                    pd.setParametro("fecha", literal(dia.ToString("yyyyMMdd", CultureInfo.InvariantCulture)));
+                    pd.setParametro("fecha", literal(dia.ToString(FuncionesInternas.FormatDateSQL, CultureInfo.InvariantCulture)));
                     pd.setParametro("valor", double.Parse(aCelda, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
                     pd.setParametro("timestamp", literal(aTimeStamp));
                     if (ejecutaDirecto(sqlInsertaDiaVacaciones, pd) <= 0)
