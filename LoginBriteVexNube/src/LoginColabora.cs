@@ -28,7 +28,6 @@ namespace LoginBriteVexNube
         {
             //Inicializar variable para serializar y comparar mas adelante
             loginResult = new LoginResult();
-            System.GC.KeepAlive(loginResult);
         }
         void ILoginColabora.ModuleLogin() { }
 

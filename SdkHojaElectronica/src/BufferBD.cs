@@ -84,11 +84,7 @@ namespace SdkHojaElectronica
 				cont++;
 				return new BufferedResultSet();
 			} else {
-				ResultSet rec = bufferDatos.ejecutarQuery(aSentencia, aParametros);
-				if(rec == null) {
-					return null;
-				}
-				return rec;
+				return bufferDatos.ejecutarQuery(aSentencia, aParametros);
 			}
 		}
 		

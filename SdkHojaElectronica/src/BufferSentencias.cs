@@ -39,7 +39,7 @@ namespace SdkHojaElectronica {
 
 			IDictionaryEnumerator paramsEnum = aParametros.getEntrySet();
 			while(paramsEnum.MoveNext()) {
-				DictionaryEntry parametro = (DictionaryEntry)paramsEnum.Entry;
+				DictionaryEntry parametro = paramsEnum.Entry;
 				varSent.agregarParametro((string) parametro.Key,parametro.Value);
 			}
 		}

@@ -39,10 +39,10 @@ namespace SdkHojaElectronica {
 				throw new Exception("No se encontró la columna " + aNombreColumna);
 			}
 			if(obj is bool) {
-				if(((bool) obj) == true) {
-					return "" + 1;
+				if((bool) obj) {
+					return "1";
 				} else {
-					return "" + 0;
+					return "0";
 				}
 			}
 			

@@ -96,7 +96,7 @@ namespace SdkHojaElectronica
                 // Subtracting one on an odd value makes the following halving exact, so the
                 // division never depends on truncation.
                 if (iDec % 2 == 1 || iDec == 1) { binn = "1" + binn; iDec = iDec - 1; }
-                else { binn = "0" + binn; }; iDec = (int)(iDec / 2);
+                else { binn = "0" + binn; }; iDec = iDec / 2;
             }
             binn = binn.TrimStart(new char[] { '0' });
             return binn;

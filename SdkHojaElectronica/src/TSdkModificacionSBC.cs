@@ -103,7 +103,6 @@ namespace SdkHojaElectronica
             Conexion conexion = null;
             try
             {
-                BufferBD buffer = (BufferBD)gBuffers[sesionActual];
                 conexion = PoolConexiones.getConexion((string)sesionActual.get("stringConexion"));
                 ResultSet r = conexion.ejecutaQueryEmpresa(aSentencia.getSQL(aParams));
                 conexion.cerrar();
@@ -559,10 +558,5 @@ namespace SdkHojaElectronica
         {
             return sesionActual.desencriptar(PassCrip);
         }
-
-        /// <summary>
-        /// The static constructor does nothing.
-        /// </summary>
-        static TSdkModificacionSBC() { }
     }
 }
