@@ -47,7 +47,7 @@ public class LoginColaboraTests : IDisposable
     }
 
     [Fact]
-    public void L1_Authenticate_LeeConfiguracionYSeDetieneEnElPasoInteractivo()
+    public void Authenticate_LeeConfiguracionYSeDetieneEnElPasoInteractivo()
     {
         ILoginColabora login = new LoginColabora();
         var r = JObject.Parse(login.Authenticate(Servidor(Path.Combine(standIn, "settings.json"))));
@@ -57,7 +57,7 @@ public class LoginColaboraTests : IDisposable
     }
 
     [Fact]
-    public void L2_RefreshToken_SinLoginEsErrorYTrasLoginFallidoDiceElError()
+    public void RefreshToken_SinLoginEsErrorYTrasLoginFallidoDiceElError()
     {
         ILoginColabora login = new LoginColabora();
         Assert.StartsWith("error: ", login.RefreshToken());
@@ -68,7 +68,7 @@ public class LoginColaboraTests : IDisposable
     }
 
     [Fact]
-    public void L3_IsTokenExpired_SinTokenYConVencimientoPasadoYFuturo()
+    public void IsTokenExpired_SinTokenYConVencimientoPasadoYFuturo()
     {
         var colabora = new LoginColabora();
         ILoginColabora login = colabora;

@@ -17,7 +17,7 @@ namespace SdkHojaElectronica.Tests
             h.buscaPeriodoActual("numeroperiodo", 1), h.DatoEmpresa("nombreempresa"), h.NombreConc(52, "D") };
 
         [Fact]
-        public void H1_AnalisisYCalculoRespondenComoLaLecturaDirectaDesdeElBuffer()
+        public void AnalisisYCalculoRespondenComoLaLecturaDirectaDesdeElBuffer()
         {
             var sesion = standIn.NuevaSesion();
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR, sesion);
@@ -38,7 +38,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H1_UnaLecturaNoRegistradaEnAnalisisSeRespondeEnCalculo()
+        public void UnaLecturaNoRegistradaEnAnalisisSeRespondeEnCalculo()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);
             h.NOMBREEMPLEADO("001");
@@ -49,7 +49,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H2_DatosDelEmpleado()
+        public void DatosDelEmpleado()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("Perez Lopez Juan", h.NOMBREEMPLEADO("001"));
@@ -66,7 +66,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H3_Periodos()
+        public void Periodos()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("5", h.DATOPERIODO("2", 2026, 2, "idperiodo"));
@@ -77,7 +77,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H4_EmpresaYConceptos()
+        public void EmpresaYConceptos()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             Assert.Equal("Empresa Demo SA", h.DatoEmpresa("nombreempresa"));
@@ -86,7 +86,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H5_FotoDelEmpleadoAUnArchivo()
+        public void FotoDelEmpleadoAUnArchivo()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_CELDA);
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -27,7 +27,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H11_MovimientosDelRecibo()
+        public void MovimientosDelRecibo()
         {
             // Employee 3 has no movement in period 5; concept 2 is a perception (P).
             Assert.False(h.fExisteReciboConMovimientoso("3", "5"));
@@ -50,7 +50,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H12_IncidenciaSoloSeReemplazaCuandoSePide()
+        public void IncidenciaSoloSeReemplazaCuandoSePide()
         {
             Assert.Equal(1, h.InsertarRegistroIncidencias1(false, "nom10010", "2", "0.5", "2026-01-12 08:00:00", "2", "1", "12/01/2026", ""));
             Assert.Equal(0, h.InsertarRegistroIncidencias1(false, "nom10010", "1", "1", "2026-01-12 09:00:00", "2", "1", "12/01/2026", ""));
@@ -67,7 +67,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H13_TarjetaDeVacacionesYSusDias()
+        public void TarjetaDeVacacionesYSusDias()
         {
             Assert.Equal(1, h.InsertarVaciones("1", "1", "2", "20/01/2026", "2026-01-10 08:00:00", "19/01/2026"));
             Assert.Equal("{\"idtcontrolvacaciones\":2,\"idempleado\":1,\"ejercicio\":2026,\"diasvacaciones\":2,\"diasprimavacacional\":0.0," +
@@ -93,7 +93,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H14_NombreYCodigoPostalPorRFC()
+        public void NombreYCodigoPostalPorRFC()
         {
             Assert.Equal(1, h.ActualizaNombreCodigoPostal("nom10001", "Juana", "Perez", "Lara", "PELJ800101AB1", "44110"));
             Assert.Equal("Perez Lara Juana", h.NOMBREEMPLEADO("001"));

@@ -8,7 +8,7 @@ namespace SdkHojaElectronica.Tests
         public HojaSalariosTests(StandIn s) { standIn = s; }
 
         [Fact]
-        public void H9_SalarioVigenteYAnteriorDirectoYBuffer()
+        public void SalarioVigenteYAnteriorDirectoYBuffer()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             // 003: history 240 (2022), 251 (2023); current 262 (2024). Period 1/2026 ends 15/01/2026.
@@ -33,7 +33,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H10_MovimientoUltimoYAnterior()
+        public void MovimientoUltimoYAnterior()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(420, double.Parse(h.IMSSBAJA("002", "salario")));

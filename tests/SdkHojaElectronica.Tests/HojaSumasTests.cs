@@ -12,7 +12,7 @@ namespace SdkHojaElectronica.Tests
         const string Join = "JOIN nom10023 tp ON tp.idtipoperiodo = p.idtipoperiodo", Semanal = "AND tp.nombretipoperiodo = 'Semanal'";
 
         [Fact]
-        public void H6_MovimientosDeDosPeriodos()
+        public void MovimientosDeDosPeriodos()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(4200, h.fMovimiento("001", 1, "P", 2026, 1, 2));
@@ -24,7 +24,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H7_AcumuladosDeDosPeriodos()
+        public void AcumuladosDeDosPeriodos()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(4450, h.ACUMULADO("001", "Percepciones", 2026, 1, 1));
@@ -34,7 +34,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H8_DiasEIncidenciasDeDosPeriodos()
+        public void DiasEIncidenciasDeDosPeriodos()
         {
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR);
             Assert.Equal(2, h.DIASSEPT("001", 2026, 1, 2));
@@ -59,7 +59,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void H6_BufferIgualADirecto()
+        public void BufferIgualADirecto()
         {
             double directo = standIn.Hoja(TSdkHojaElectronica.modo.MODO_IGNORAR).fMovimiento("002", 1, "P", 2026, 1, 2);
             var h = standIn.Hoja(TSdkHojaElectronica.modo.MODO_ANALISIS);

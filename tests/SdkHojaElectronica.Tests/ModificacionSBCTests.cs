@@ -26,7 +26,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S4_SetCodigoEmpleadoCargaSalariosYFechas()
+        public void SetCodigoEmpleadoCargaSalariosYFechas()
         {
             var m = Modificacion(out _);
             m.setCodigoEmpleado("003", 2);
@@ -36,7 +36,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S5_ModificaSalariosConHistoria()
+        public void ModificaSalariosConHistoria()
         {
             var m = Modificacion(out var s);
             m.setCodigoEmpleado("001", 1);
@@ -55,7 +55,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S5_HistoriaDuplicadaDaMenosDosYNoCambiaNada()
+        public void HistoriaDuplicadaDaMenosDosYNoCambiaNada()
         {
             var m = Modificacion(out var s);
             Sql(s, "INSERT INTO nom10019 VALUES (3, convert(DATETIME, '01/01/2024', 103), 'I', 262, 4, 2)");
@@ -66,7 +66,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S6_ArchivoNomSalarioEscribeElIni()
+        public void ArchivoNomSalarioEscribeElIni()
         {
             var m = Modificacion(out _);
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + "/";
@@ -81,7 +81,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S7_EstaIncapacitado()
+        public void EstaIncapacitado()
         {
             var m = Modificacion(out _);
             Assert.True(m.estaincapacitado("001", "20260105"));   // history, nom10009
@@ -91,7 +91,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S8_ExclusividadConTablasGlobalesTemporales()
+        public void ExclusividadConTablasGlobalesTemporales()
         {
             var m = Modificacion(out var s);
             Assert.False(m.validaexclusividad("EmpresaDemo"));
@@ -103,7 +103,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S9_UnCrip()
+        public void UnCrip()
         {
             // h,o,l,a XOR 1011 are c,d,g,j, read at indexes 2, 4, 7 and 11.
             Assert.Equal("hola", new TSdkModificacionSBC().unCrip("xxcxdxxgxxxj"));

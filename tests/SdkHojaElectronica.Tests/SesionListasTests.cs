@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SdkHojaElectronica.Tests
 {
-    // The registry key that S1 installs is read by every Sesion of the process: run alone.
+    // The registry key that SesionDescifraPasswordSegunPropertiesYCadenasDeConexion installs is read by every Sesion of the process: run alone.
     [CollectionDefinition("Registro", DisableParallelization = true)]
     public class Registro { }
 
@@ -28,7 +28,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S1_SesionDescifraPasswordSegunPropertiesYCadenasDeConexion()
+        public void SesionDescifraPasswordSegunPropertiesYCadenasDeConexion()
         {
             // Demo.2026 with each char XOR 1011 at indexes 2,4,7,11,16,22,29,37,46.
             const string cifrado = "xxOxnxxfxxxdxxxx%xxxxx9xxxxxx;xxxxxxx9xxxxxxxx=";
@@ -59,7 +59,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S2_CadaListaRecorreSusFilas()
+        public void CadaListaRecorreSusFilas()
         {
             string u = StandIn.Usuario, p = StandIn.Password, bd = "EmpresaDemo";
             ISdkListaEmpresas em = new TSdkListaEmpresas(); em.setSesion(srv, u, p);
@@ -91,7 +91,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S2_FiltroDePaisConsultaFallidaYSinFilas()
+        public void FiltroDePaisConsultaFallidaYSinFilas()
         {
             ISdkCatalogoSATEntidadFederativa ef = new TSdkCatalogoSATEntidadFederativa();
             ef.setSesion(srv, StandIn.Usuario, StandIn.Password);
@@ -106,7 +106,7 @@ namespace SdkHojaElectronica.Tests
         }
 
         [Fact]
-        public void S3_LoginHEYRegresaNivel()
+        public void LoginHEYRegresaNivel()
         {
             ISdkListaEmpresas em = new TSdkListaEmpresas();
             em.setSesion(srv, StandIn.Usuario, StandIn.Password);
